@@ -735,6 +735,7 @@ namespace SimpleWinUSBDemo
 				Info_list.Items.Add(string.Format("\t{0} data left in buffer!", dataCount));
 				Info_list.SetSelected(Info_list.Items.Count - 1, true);
 			}
+			frmDlg.Dispose();
 		}
 
 		/// <summary>
@@ -763,9 +764,9 @@ namespace SimpleWinUSBDemo
 				if ( sw != null )
 				{
 					float fData;
-					// 240 readings are split into three assays of 80. Assay 2 starts at index 80
-					// and assay 3 at index 160.
-					if ( dataCount == 240 )
+					// A row-0 device's readings are split into three equal assays: for 240, assay 2
+					// starts at index 80 and assay 3 at index 160. A row-1 device's are split into two.
+					if ( dataCount > 0 && m_addressType == 0 )
 					{
 						sw.WriteLine("Index,Assay1,Assay2,Assay3");
 						numCountOfOneAssay = dataCount/3;
@@ -902,11 +903,8 @@ namespace SimpleWinUSBDemo
 							sw.WriteLine(strIndex);
 						}
 					}
-					else if ( dataCount == 160 || dataCount == 800 )
+					else if ( dataCount > 0 )
 					{
-						// Any dataCount other than 240, 160 or 800 matches neither branch. The
-						// file then gets no header and no rows, yet the message below still
-						// reports the count as saved.
 						numCountOfOneAssay = dataCount/2;
 						sw.WriteLine("Index,Assay1,Assay2");
 						

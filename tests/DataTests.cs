@@ -80,6 +80,21 @@ namespace SimpleWinUSBDemo.Tests
 		}
 
 		[Fact]
+		public void SaveDataWritesTwoAssaysWhateverTheDataCount()
+		{
+			string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".csv");
+			using (Window window = ReadAllData("0 2", "5 1", "9 3", "512 2", "767 1",
+				"1 2026 1 1 0 0 0 70", "1 2026 1 1 0 1 0 71", "2 2026 1 1 0 0 0 80"))
+			{
+				window.SaveAs(path);
+
+				Assert.Equal("\t6 Data saved!", window.Last);
+				Assert.Equal(new[] { "Index,Assay1,Assay2", "1,7.0,8.0", "2,7.1," }, File.ReadAllLines(path));
+			}
+			File.Delete(path);
+		}
+
+		[Fact]
 		public void EraseAllDataZeroesTheCountsAndKeepsTheBuffer()
 		{
 			using (Window window = ReadAllData(Row0))
