@@ -764,9 +764,9 @@ namespace SimpleWinUSBDemo
 				if ( sw != null )
 				{
 					float fData;
-					// A row-0 device's readings are split into three equal assays: for 240, assay 2
-					// starts at index 80 and assay 3 at index 160. A row-1 device's are split into two.
-					if ( dataCount > 0 && m_addressType == 0 )
+					// The readings are split into AssayCount() equal assays, as Read All Data fills
+					// them: for 240 in three, assay 2 starts at index 80 and assay 3 at index 160.
+					if ( dataCount > 0 && AssayCount() == 3 )
 					{
 						sw.WriteLine("Index,Assay1,Assay2,Assay3");
 						numCountOfOneAssay = dataCount/3;
