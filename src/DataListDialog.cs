@@ -28,12 +28,9 @@ namespace SimpleWinUSBDemo
         }
         public override string ToString()
         {
-            string str;
             // Only Index and Data are shown, each right-aligned in ten characters and split by a
             // tab; the date and time fields are not printed.
-            str = string.Format("{0,10}\t{1,10}", new object[] {
-                Index, Data});
-            return str;
+            return string.Format("{0,10}\t{1,10}", Index, Data);
         }
     }
     public partial class DataListDialog : Form
@@ -55,7 +52,7 @@ namespace SimpleWinUSBDemo
             // if count == 0 then show "no data listed"
             if (dCount == 0)
             {
-                dataList.Items.Add((object)"no data listed");
+                dataList.Items.Add("no data listed");
                 return;
             }
             // copy the data and assign to dataList
@@ -65,7 +62,7 @@ namespace SimpleWinUSBDemo
                 // Only the first count entries of data are read, so data must hold at least count
                 // items or the loop throws.
                 tempData[i] = data[i];
-                dataList.Items.Add((object)tempData[i].ToString());
+                dataList.Items.Add(tempData[i].ToString());
             }
             Clear_Item.Enabled = true;                              // enable Clear Item
             // Selecting the last row raises SelectedIndexChanged, which enables Delete_btn as
