@@ -723,8 +723,7 @@ namespace SimpleWinUSBDemo
 		/// </summary>
 		private void Data_List_btn_Click(object sender, System.EventArgs e)
 		{
-			DataListDialog frmDlg = null;
-			frmDlg = new DataListDialog();
+			DataListDialog frmDlg = new DataListDialog();
 			Info_list.Items.Add("Show the data list!");
 			frmDlg.SetData(myData, dataCount);
 			DialogResult result = frmDlg.ShowDialog();
@@ -745,7 +744,6 @@ namespace SimpleWinUSBDemo
 		private void Save_Data_btn_Click(object sender, System.EventArgs e)
 		{
 			uint i;
-			uint j = 0;
 			uint numCountOfOneAssay;
 			StreamWriter sw = null;
 			string strData2 = null;
