@@ -755,7 +755,7 @@ namespace SimpleWinUSBDemo
 			saveFileDialog1.RestoreDirectory = true;
 			// RestoreDirectory puts the working directory back after the dialog closes.
 			DialogResult result = saveFileDialog1.ShowDialog();
-			string strIndex;
+			string strLine;
 			if ( result == DialogResult.OK )
 			{
 				sw = new StreamWriter(saveFileDialog1.OpenFile());
@@ -897,8 +897,8 @@ namespace SimpleWinUSBDemo
 								}
 							}
 							// i is zero-based, so the Index column starts at 1.
-							strIndex = string.Format("{0},{1},{2},{3}", (i + 1).ToString(), strData1, strData2, strData3);
-							sw.WriteLine(strIndex);
+							strLine = string.Format("{0},{1},{2},{3}", (i + 1).ToString(), strData1, strData2, strData3);
+							sw.WriteLine(strLine);
 						}
 					}
 					else if ( dataCount > 0 )
@@ -994,8 +994,8 @@ namespace SimpleWinUSBDemo
 									strData2 = string.Format("{0}", "");
 								}
 							}
-							strIndex = string.Format("{0},{1},{2}", (i + 1).ToString(), strData1, strData2);
-							sw.WriteLine(strIndex);
+							strLine = string.Format("{0},{1},{2}", (i + 1).ToString(), strData1, strData2);
+							sw.WriteLine(strLine);
 						}
 					}
 					
